@@ -14,7 +14,6 @@ using System.Xml.Linq;
 using System.Xml.XPath;
 using Office = Microsoft.Office.Core;
 using Project = Microsoft.Office.Interop.MSProject;
-using ADODB;
 
 namespace WBSModeler
 {

@@ -20,5 +20,17 @@ namespace WBSModeler
         public static extern int QueryPerformanceCounter(
             ref long lpPerformanceCount);
         #endregion
+
+        /// <summary>
+        /// Adds to Global.dtCustom a column named after the field, of the given .NET type, once.
+        /// It is called again for every task that carries the field.
+        /// </summary>
+        private static void AddCustomColumns(string field, string typeName)
+        {
+            if (!Global.dtCustom.Columns.Contains(field))
+            {
+                Global.dtCustom.Columns.Add(field, System.Type.GetType(typeName));
+            }
+        }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Xml.Linq;
 using Visio = Microsoft.Office.Interop.Visio;
 
 namespace WBSModeler
@@ -39,6 +41,44 @@ namespace WBSModeler
             {
                 Visio.Shape task = activePage.Drop(Global.taskToDrop, pinX + (existingChildren + index) * 1.5, pinY - 1.5);
                 parentShape.AutoConnect(task, Visio.VisAutoConnectDir.visAutoConnectDirNone, Type.Missing);
+            }
+        }
+
+        /// <summary>
+        /// Draws the tasks of a project's XML: the root entry as the root task, each later task
+        /// below the nearest earlier task one outline level up, in one row per level. Each task's
+        /// ProjectProperties and CustomProperties become its shape data.
+        /// </summary>
+        /// <param name="activePage"></param>
+        /// <param name="project"></param>
+        internal void DrawTasks(Visio.Page activePage, XElement project)
+        {
+            if (Global.taskToDrop == null)
+            {
+                Global.taskToDrop = activePage.Document.Masters["Task"];
+            }
+            Visio.Shape[] lastTaskAtLevel = new Visio.Shape[Global.maxlevel + 1];
+            int[] tasksAtLevel = new int[Global.maxlevel + 1];
+            foreach (XElement task in project.Element("Tasks").Elements("Task"))
+            {
+                XElement projectProperties = task.Element("ProjectProperties");
+                int level = (int)projectProperties.Element("OutlineLevel");
+                Visio.Shape shape = activePage.Drop(Global.taskToDrop, 1 + tasksAtLevel[level]++ * 1.5, 1 + (Global.maxlevel - level) * 1.5);
+                shape.Text = (string)projectProperties.Element("Name");
+                foreach (XElement property in projectProperties.Elements().Concat(task.Elements("CustomProperties").Elements()))
+                {
+                    string cellName = "Prop." + property.Name.LocalName;
+                    if (shape.get_CellExistsU(cellName, 0) == 0)
+                    {
+                        shape.AddNamedRow((short)Visio.VisSectionIndices.visSectionProp, property.Name.LocalName, 0);
+                    }
+                    shape.Cells[cellName].FormulaU = "\"" + property.Value.Replace("\"", "\"\"") + "\"";
+                }
+                if (level > 0 && lastTaskAtLevel[level - 1] != null)
+                {
+                    lastTaskAtLevel[level - 1].AutoConnect(shape, Visio.VisAutoConnectDir.visAutoConnectDirNone, Type.Missing);
+                }
+                lastTaskAtLevel[level] = shape;
             }
         }
 

@@ -65,6 +65,7 @@ namespace WBSModeler
         excludedCustomFields.Add(PjCustomField.pjCustomTaskText8);
         excludedCustomFields.Add(PjCustomField.pjCustomTaskText9);
         excludedCustomFields.Add(PjCustomField.pjCustomTaskText10);
+        excludedCustomFields.Add(PjCustomField.pjCustomTaskText11);
         excludedCustomFields.Add(PjCustomField.pjCustomTaskText12);
         excludedCustomFields.Add(PjCustomField.pjCustomTaskText13);
         excludedCustomFields.Add(PjCustomField.pjCustomTaskText14);

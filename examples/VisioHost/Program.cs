@@ -1,10 +1,12 @@
 // Does Visio's part around the WBS Modeler add-in, with the Visio stand-in in stubs/: makes the
 // WBS template, starts the add-in, draws a WBS as a user would, sends shortcut-menu commands,
-// deletes a task, shows the Element Explorer and closes the drawing, printing what it sees.
+// deletes a task, shows the Element Explorer, exports the drawing to Microsoft Project, imports
+// that plan into a new drawing and closes the drawings, printing what it sees.
 using System;
 using System.Linq;
 using System.Windows.Forms;
 using Visio = Microsoft.Office.Interop.Visio;
+using MSP = Microsoft.Office.Interop.MSProject;
 
 namespace VisioHost
 {
@@ -59,6 +61,23 @@ namespace VisioHost
             foreach (TreeView tree in System.Windows.Forms.Application.OpenForms.OfType<WBSModeler.ElementExplorer>().Where(form => form.Visible).Select(form => form.Controls.OfType<TreeView>().First()))
                 PrintNodes(tree.Nodes, "  ");
 
+            visio.Ribbons[0].Press("btnExport");
+            var msProject = new MSP.Application();
+            Console.WriteLine("Exported to Microsoft Project (visible: " + msProject.Visible + "):");
+            foreach (MSP.Task task in msProject.ActiveProject.Tasks)
+                Console.WriteLine("  " + task.OutlineNumber + " " + task.Name + ", outline level " + task.OutlineLevel);
+
+            msProject.CustomFieldRename(MSP.PjCustomField.pjCustomTaskText1, "Cost Centre");
+            msProject.ActiveProject.Tasks.Cast<MSP.Task>().First().Text1 = "CC-42";
+            Visio.Document imported = visio.Documents.Add("WBS.vst");
+            visio.Ribbons.Single(item => item.Target == imported).Press("btnImport");
+            Visio.Page importedPage = imported.Pages[1];
+            Print("Imported " + msProject.ActiveProject.Name + " into " + imported.Name + " (User.ProjectName " + imported.DocumentSheet.Cells["User.ProjectName"].FormulaU + ")", importedPage);
+            foreach (Visio.Shape shape in importedPage.Shapes)
+                if (shape.get_CellExistsU("Prop.CostCentre", 0) != 0)
+                    Console.WriteLine("  " + shape.Text + ": Prop.CostCentre = " + shape.Cells["Prop.CostCentre"].FormulaU);
+
+            imported.Close();
             drawing.Close();
             Console.WriteLine("Closed; ribbons: " + visio.Ribbons.Count);
         }

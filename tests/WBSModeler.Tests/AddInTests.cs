@@ -71,12 +71,16 @@ namespace WBSModeler.Tests
         }
 
         [Fact]
-        public void AddNewTaskCommandInvalidatesExport()
+        public void AddNewTaskCommandRefreshesExport()
         {
             var host = new WbsHost();
+            Assert.False(host.Ribbon.Enabled("btnExport"));
             Visio.Shape root = host.Draw(null, "Root");
+            Assert.False(host.Ribbon.Enabled("btnExport"));
             host.Command(3, root);
             Assert.Contains("btnExport", host.Ribbon.Invalidated);
+            Assert.True(host.Ribbon.Enabled("btnExport"));
+            Assert.True(host.Document.IsEnabled);
         }
 
         [Fact]
@@ -140,7 +144,7 @@ namespace WBSModeler.Tests
 
             host.Command(84, root);
             Assert.Equal("FALSE", root.Cells["Prop.HideChildren"].FormulaU);
-            Assert.Empty(host.Page.Shapes.Cast<Visio.Shape>().Where(Hidden));
+            Assert.DoesNotContain(host.Page.Shapes.Cast<Visio.Shape>(), Hidden);
         }
 
         [Fact]

@@ -202,12 +202,10 @@ namespace Microsoft.Office.Interop.MSProject
         }
     }
 
-    public class Projects : IEnumerable
+    public class Projects
     {
         readonly List<Project> items;
         internal Projects(List<Project> items) { this.items = items; }
-
-        public int Count { get { return items.Count; } }
 
         /// <summary>A new, empty plan, which becomes the active one.</summary>
         public Project Add()
@@ -217,8 +215,6 @@ namespace Microsoft.Office.Interop.MSProject
             project.Application.ActiveProject = project;
             return project;
         }
-
-        public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
     }
 
     public class Project

@@ -41,7 +41,6 @@ namespace Microsoft.Office.Interop.Visio
         public Windows Windows { get; }
         public Window ActiveWindow { get; internal set; }
         public Page ActivePage { get { return ActiveWindow == null ? null : ActiveWindow.Page; } }
-        public Document ActiveDocument { get { return ActiveWindow == null ? null : ActiveWindow.Document; } }
         /// <summary>Non-zero answers every modal alert with that value, so nothing blocks.</summary>
         public short AlertResponse { get; set; }
         /// <summary>The ribbons registered now, in the order of registration.</summary>
@@ -198,7 +197,6 @@ namespace Microsoft.Office.Interop.Visio
     {
         readonly List<Page> items;
         internal Pages(List<Page> items) { this.items = items; }
-        public int Count { get { return items.Count; } }
         public Page this[object index] { get { return items[Convert.ToInt32(index) - 1]; } }
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
     }
@@ -257,8 +255,6 @@ namespace Microsoft.Office.Interop.Visio
         readonly Page page;
         internal Shapes(Page page) { this.page = page; }
 
-        public int Count { get { return page.shapes.Count; } }
-
         /// <summary>1-based index, or a shape's name such as "Sheet.4".</summary>
         public Shape this[object index]
         {
@@ -284,11 +280,9 @@ namespace Microsoft.Office.Interop.Visio
     {
         internal Master(Document document)
         {
-            Document = document;
             Shape = new Shape(document, null, 1);
         }
 
-        public Document Document { get; }
         public string Name { get; set; }
         /// <summary>The master's one shape, whose text, style and cells each instance gets.</summary>
         public Shape Shape { get; }
@@ -298,8 +292,6 @@ namespace Microsoft.Office.Interop.Visio
     {
         readonly Document document;
         internal Masters(Document document) { this.document = document; }
-
-        public int Count { get { return document.masters.Count; } }
 
         public Master this[object index]
         {
@@ -373,7 +365,6 @@ namespace Microsoft.Office.Interop.Visio
         public Master Master { get; internal set; }
         public Document Document { get; }
         public Application Application { get { return Document.Application; } }
-        public Page ContainingPage { get { return page; } }
         public Cells Cells { get; } = new Cells();
         /// <summary>For a connector: the shapes that its begin and its end are glued to.</summary>
         internal Shape BeginConnectedTo, EndConnectedTo;
@@ -453,8 +444,6 @@ namespace Microsoft.Office.Interop.Visio
     public class Selection : IEnumerable
     {
         internal readonly List<Shape> items = new List<Shape>();
-        public int Count { get { return items.Count; } }
-        public Shape this[int index] { get { return items[index - 1]; } }
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
     }
 
@@ -519,7 +508,6 @@ namespace Microsoft.Office.Interop.Visio
             this.owner = owner;
         }
 
-        public int Count { get { return items.Count; } }
         public Window this[int index] { get { return items[index - 1]; } }
 
         /// <summary>Opens an add-on window anchored in the owning drawing window.</summary>

@@ -198,6 +198,9 @@ namespace WBSModeler
             // from other solutions are ignored here.
             if (Convert.ToString(parametersDic["solution"]) == "WBSModeller")
             {
+                // A shape lookup that fails has already been reported, so the command is dropped.
+                if (GetActiveShape(parametersDic) == null)
+                    return;
                 // The cmd values must match the numbers that the shapes put into their marker
                 // strings.
                 switch (Convert.ToInt16(parametersDic["cmd"]))

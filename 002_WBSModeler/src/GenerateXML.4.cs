@@ -287,62 +287,62 @@ namespace WBSModeler
                     // invariant culture, so 1234.5 is written as 1234.5 even on a machine that
                     // shows 1234,5.
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Cost"), task.Cost1));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Decimal");
                 }
 
                 if (customAttributes.Contains("Cost2"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Cost2")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Cost"), task.Cost2));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Decimal");
                 }
                 if (customAttributes.Contains("Cost3"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Cost3")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Cost"), task.Cost3));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Decimal");
                 }
                 if (customAttributes.Contains("Cost4"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Cost4")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Cost"), task.Cost4));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Decimal");
                 }
                 if (customAttributes.Contains("Cost5"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Cost5")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Cost"), task.Cost5));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Decimal");
                 }
                 if (customAttributes.Contains("Cost6"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Cost6")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Cost"), task.Cost6));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Decimal");
                 }
                 if (customAttributes.Contains("Cost7"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Cost7")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Cost"), task.Cost7));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Decimal");
                 }
                 if (customAttributes.Contains("Cost8"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Cost8")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Cost"), task.Cost8));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Decimal");
                 }
                 if (customAttributes.Contains("Cost9"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Cost9")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Cost"), task.Cost9));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Decimal");
                 }
                 if (customAttributes.Contains("Cost10"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Cost10")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Cost"), task.Cost10));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Decimal");
                 }
 
                 // Date1–Date10 are written with DataType "Date" and registered as System.DateTime
@@ -420,121 +420,121 @@ namespace WBSModeler
                     // The value is written as LINQ to XML formats the runtime type it receives. A
                     // fractional number keeps its fraction in the XML text, for example 2.5.
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number1));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number2"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number2")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number2));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number3"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number3")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number3));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number4"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number4")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number4));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number5"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number5")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number5));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number6"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number6")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number6));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number7"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number7")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number7));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number8"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number8")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number8));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number9"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number9")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number9));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number10"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number10")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number10));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number11"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number11")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number11));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number12"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number12")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number12));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number13"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number13")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number13));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number14"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number14")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number14));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number15"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number15")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number15));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number16"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number16")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number16));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number17"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number17")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number17));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number18"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number18")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number18));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number19"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number19")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number19));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
                 if (customAttributes.Contains("Number20"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Number20")).Select(item => item).First().First().Replace(" ", "");
                     customProperties.Add(new XElement(field, new XAttribute("DataType", "Number"), task.Number20));
-                    AddCustomColumns(field, "System.Int32");
+                    AddCustomColumns(field, "System.Double");
                 }
 
 
@@ -803,61 +803,61 @@ namespace WBSModeler
                     // field whose user name matches another field's name produces a duplicate
                     // sibling element.
                     string field = customAttributes.Where(value => value.Key.Equals("Start1")).Select(item => item).First().First().Replace(" ", "");
-                    customProperties.Add(new XElement(field, new XAttribute("customName", "Start"), task.Start1));
+                    customProperties.Add(new XElement(field, new XAttribute("DataType", "Start"), task.Start1));
                     AddCustomColumns(field, "System.DateTime");
                 }
                 if (customAttributes.Contains("Start2"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Start2")).Select(item => item).First().First().Replace(" ", "");
-                    customProperties.Add(new XElement(field, new XAttribute("customName", "Start"), task.Start2));
+                    customProperties.Add(new XElement(field, new XAttribute("DataType", "Start"), task.Start2));
                     AddCustomColumns(field, "System.DateTime");
                 }
                 if (customAttributes.Contains("Start3"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Start3")).Select(item => item).First().First().Replace(" ", "");
-                    customProperties.Add(new XElement(field, new XAttribute("customName", "Start"), task.Start3));
+                    customProperties.Add(new XElement(field, new XAttribute("DataType", "Start"), task.Start3));
                     AddCustomColumns(field, "System.DateTime");
                 }
                 if (customAttributes.Contains("Start4"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Start4")).Select(item => item).First().First().Replace(" ", "");
-                    customProperties.Add(new XElement(field, new XAttribute("customName", "Start"), task.Start4));
+                    customProperties.Add(new XElement(field, new XAttribute("DataType", "Start"), task.Start4));
                     AddCustomColumns(field, "System.DateTime");
                 }
                 if (customAttributes.Contains("Start5"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Start5")).Select(item => item).First().First().Replace(" ", "");
-                    customProperties.Add(new XElement(field, new XAttribute("customName", "Start"), task.Start5));
+                    customProperties.Add(new XElement(field, new XAttribute("DataType", "Start"), task.Start5));
                     AddCustomColumns(field, "System.DateTime");
                 }
                 if (customAttributes.Contains("Start6"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Start6")).Select(item => item).First().First().Replace(" ", "");
-                    customProperties.Add(new XElement(field, new XAttribute("customName", "Start"), task.Start6));
+                    customProperties.Add(new XElement(field, new XAttribute("DataType", "Start"), task.Start6));
                     AddCustomColumns(field, "System.DateTime");
                 }
                 if (customAttributes.Contains("Start7"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Start7")).Select(item => item).First().First().Replace(" ", "");
-                    customProperties.Add(new XElement(field, new XAttribute("customName", "Start"), task.Start7));
+                    customProperties.Add(new XElement(field, new XAttribute("DataType", "Start"), task.Start7));
                     AddCustomColumns(field, "System.DateTime");
                 }
                 if (customAttributes.Contains("Start8"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Start8")).Select(item => item).First().First().Replace(" ", "");
-                    customProperties.Add(new XElement(field, new XAttribute("customName", "Start"), task.Start8));
+                    customProperties.Add(new XElement(field, new XAttribute("DataType", "Start"), task.Start8));
                     AddCustomColumns(field, "System.DateTime");
                 }
                 if (customAttributes.Contains("Start9"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Start9")).Select(item => item).First().First().Replace(" ", "");
-                    customProperties.Add(new XElement(field, new XAttribute("customName", "Start"), task.Start9));
+                    customProperties.Add(new XElement(field, new XAttribute("DataType", "Start"), task.Start9));
                     AddCustomColumns(field, "System.DateTime");
                 }
                 if (customAttributes.Contains("Start10"))
                 {
                     string field = customAttributes.Where(value => value.Key.Equals("Start10")).Select(item => item).First().First().Replace(" ", "");
-                    customProperties.Add(new XElement(field, new XAttribute("customName", "Start"), task.Start10));
+                    customProperties.Add(new XElement(field, new XAttribute("DataType", "Start"), task.Start10));
                     AddCustomColumns(field, "System.DateTime");
                 }
             }

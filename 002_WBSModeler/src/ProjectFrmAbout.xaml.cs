@@ -43,8 +43,9 @@ namespace WBSModeler
             {
                 string browserPath = GetDefaultBrowserPath();
                 // The link opens through the browser path read from the registry, not through the
-                // hyperlink's NavigateUri.
-                Process.Start(browserPath, Properties.Resources.URL_ABOUT);
+                // hyperlink's NavigateUri. Without a path the error has already been shown.
+                if (browserPath.Length > 0)
+                    Process.Start(browserPath, Properties.Resources.URL_ABOUT);
             }
             catch (Exception ex)
             {
@@ -66,10 +67,12 @@ namespace WBSModeler
                 // The command value looks like "\"C:\\path\\browser.exe\" -args", and splitting on
                 // quotes keeps the executable path.
                 string key = @"htmlfile\shell\open\command";
-                RegistryKey registryKey = Registry.ClassesRoot.OpenSubKey(key, false);
-                // A missing key or an unquoted value throws. The error is reported and the empty
-                // string is returned.
-                urlAssociation = ((string)registryKey.GetValue(null, null)).Split('"')[1];
+                using (RegistryKey registryKey = Registry.ClassesRoot.OpenSubKey(key, false))
+                {
+                    // A missing key or an unquoted value throws. The error is reported and the
+                    // empty string is returned.
+                    urlAssociation = ((string)registryKey.GetValue(null, null)).Split('"')[1];
+                }
             }
             catch (Exception ex)
             {

@@ -34,7 +34,13 @@ namespace WBSModeler.Tests
         [Fact]
         public void GetXmlDataWritesTheRootEntryTasksAndNamedCustomFields()
         {
-            XElement project = XElement.Parse(GetXmlData(NewPlan()));
+            MSP.Project plan = NewPlan();
+            MSP.Task design = plan.Tasks.Cast<MSP.Task>().First();
+            design.Cost1 = 1234.5m;
+            design.Number1 = 2.5;
+            plan.Application.CustomFieldRename(MSP.PjCustomField.pjCustomTaskCost1, "Budget");
+            plan.Application.CustomFieldRename(MSP.PjCustomField.pjCustomTaskNumber1, "Weight");
+            XElement project = XElement.Parse(GetXmlData(plan));
 
             Assert.Equal("Cost Centre", (string)project.Element("CustomAttributes").Element("Text11"));
             Assert.Equal("Outline Level", (string)project.Element("ProjectAttributes").Element("OutlineLevel"));
@@ -45,8 +51,8 @@ namespace WBSModeler.Tests
             Assert.Equal("Text", (string)costCentre.Attribute("DataType"));
             Assert.Equal("CC-1", costCentre.Value);
             Assert.Equal("1.1", (string)tasks[2].Element("CustomProperties").Element("OutlineNumber"));
-            Assert.Equal(new[] { "CostCentre", "OutlineNumber" }, Global.dtCustom.Columns.Cast<DataColumn>().Select(column => column.ColumnName));
-            Assert.Equal(typeof(string), Global.dtCustom.Columns["CostCentre"].DataType);
+            Assert.Equal(new[] { "CostCentre", "Budget", "Weight", "OutlineNumber" }, Global.dtCustom.Columns.Cast<DataColumn>().Select(column => column.ColumnName));
+            Assert.Equal(new[] { typeof(string), typeof(decimal), typeof(double) }, new[] { "CostCentre", "Budget", "Weight" }.Select(name => Global.dtCustom.Columns[name].DataType));
             Assert.Equal(2, Global.maxlevel);
         }
 

@@ -76,17 +76,17 @@ namespace WBS_Security
 			{
                 // Only the exact string "1" counts as all users; a missing parameter gives false.
                 bool allusrs = string.Equals(allusers, "1");
-                // Any failure writing the registry value is swallowed, so installation still
-                // succeeds without the manifest entry.
+                // A failure writing the registry value is passed on, so installation fails
+                // instead of succeeding without the manifest entry.
                 try
                 {
                     // Only an existing key is written; OpenSubKey returns null when the key is
                     // absent, so nothing is created and the manifest value is skipped.
-                    manifestRegistryKey = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Visio\Addins\WBSModeler", true);
-                    if (manifestRegistryKey != null)
-                        manifestRegistryKey.SetValue("Manifest", targetdir + "WBSModeler.vsto|vstolocal", RegistryValueKind.String);
+                    using (manifestRegistryKey = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Visio\Addins\WBSModeler", true))
+                        if (manifestRegistryKey != null)
+                            manifestRegistryKey.SetValue("Manifest", targetdir + "WBSModeler.vsto|vstolocal", RegistryValueKind.String);
                 }
-                catch { };
+                catch { throw; };
                 // The saved flag is what Rollback and Uninstall test for; without it they return
                 // early and leave the Manifest value in place.
                 stateSaver.Add("allUsers", allusrs);
@@ -105,11 +105,11 @@ namespace WBS_Security
 			try
 			{
 				bool allusers = ((bool)savedState["allUsers"]);
-                manifestRegistryKey = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Visio\Addins\WBSModeler", true);
+                using (manifestRegistryKey = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Visio\Addins\WBSModeler", true))
                 // Passing false makes a missing value a no-op instead of an exception, so repeated
                 // removal is harmless.
-                if (manifestRegistryKey != null)
-                    manifestRegistryKey.DeleteValue("Manifest", false);
+                    if (manifestRegistryKey != null)
+                        manifestRegistryKey.DeleteValue("Manifest", false);
 			}
 			catch(Exception exc)
             {
@@ -126,9 +126,9 @@ namespace WBS_Security
 			try
 			{
 				bool allusers = ((bool)savedState["allUsers"]);
-                manifestRegistryKey = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Visio\Addins\WBSModeler", true);
-                if (manifestRegistryKey != null)
-                    manifestRegistryKey.DeleteValue("Manifest", false);
+                using (manifestRegistryKey = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Visio\Addins\WBSModeler", true))
+                    if (manifestRegistryKey != null)
+                        manifestRegistryKey.DeleteValue("Manifest", false);
 			}
 			catch(Exception exc)
             {

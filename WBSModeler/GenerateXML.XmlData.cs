@@ -54,162 +54,162 @@ namespace WBSModeler
         Global.dtCustom = new DataTable();
 
         // Create list of custom fields to process
-        List<PjCustomField> excludedCustomFields = new List<PjCustomField>();
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText1);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText2);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText3);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText4);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText5);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText6);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText7);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText8);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText9);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText10);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText11);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText12);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText13);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText14);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText15);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText16);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText17);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText18);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText19);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText20);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText21);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText22);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText23);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText24);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText25);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText26);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText27);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText28);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText29);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskText30);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskCost1);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskCost2);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskCost3);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskCost4);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskCost5);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskCost6);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskCost7);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskCost8);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskCost9);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskCost10);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDate1);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDate2);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDate3);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDate4);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDate5);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDate6);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDate7);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDate8);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDate9);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDate10);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber1);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber2);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber3);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber4);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber5);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber6);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber7);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber8);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber9);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber10);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber11);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber12);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber13);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber14);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber15);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber16);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber17);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber18);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber19);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskNumber20);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag1);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag2);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag3);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag4);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag5);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag6);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag7);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag8);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag9);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag10);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag11);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag12);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag13);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag14);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag15);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag16);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag17);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag18);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag19);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFlag20);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDuration1);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDuration2);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDuration3);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDuration4);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDuration5);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDuration6);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDuration7);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDuration8);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDuration9);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskDuration10);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFinish1);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFinish2);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFinish3);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFinish4);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFinish5);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFinish6);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFinish7);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFinish8);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFinish9);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskFinish10);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskStart1);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskStart2);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskStart3);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskStart4);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskStart5);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskStart6);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskStart7);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskStart8);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskStart9);
-        excludedCustomFields.Add(PjCustomField.pjCustomTaskStart10);
+        List<PjCustomField> customFields = new List<PjCustomField>();
+        customFields.Add(PjCustomField.pjCustomTaskText1);
+        customFields.Add(PjCustomField.pjCustomTaskText2);
+        customFields.Add(PjCustomField.pjCustomTaskText3);
+        customFields.Add(PjCustomField.pjCustomTaskText4);
+        customFields.Add(PjCustomField.pjCustomTaskText5);
+        customFields.Add(PjCustomField.pjCustomTaskText6);
+        customFields.Add(PjCustomField.pjCustomTaskText7);
+        customFields.Add(PjCustomField.pjCustomTaskText8);
+        customFields.Add(PjCustomField.pjCustomTaskText9);
+        customFields.Add(PjCustomField.pjCustomTaskText10);
+        customFields.Add(PjCustomField.pjCustomTaskText11);
+        customFields.Add(PjCustomField.pjCustomTaskText12);
+        customFields.Add(PjCustomField.pjCustomTaskText13);
+        customFields.Add(PjCustomField.pjCustomTaskText14);
+        customFields.Add(PjCustomField.pjCustomTaskText15);
+        customFields.Add(PjCustomField.pjCustomTaskText16);
+        customFields.Add(PjCustomField.pjCustomTaskText17);
+        customFields.Add(PjCustomField.pjCustomTaskText18);
+        customFields.Add(PjCustomField.pjCustomTaskText19);
+        customFields.Add(PjCustomField.pjCustomTaskText20);
+        customFields.Add(PjCustomField.pjCustomTaskText21);
+        customFields.Add(PjCustomField.pjCustomTaskText22);
+        customFields.Add(PjCustomField.pjCustomTaskText23);
+        customFields.Add(PjCustomField.pjCustomTaskText24);
+        customFields.Add(PjCustomField.pjCustomTaskText25);
+        customFields.Add(PjCustomField.pjCustomTaskText26);
+        customFields.Add(PjCustomField.pjCustomTaskText27);
+        customFields.Add(PjCustomField.pjCustomTaskText28);
+        customFields.Add(PjCustomField.pjCustomTaskText29);
+        customFields.Add(PjCustomField.pjCustomTaskText30);
+        customFields.Add(PjCustomField.pjCustomTaskCost1);
+        customFields.Add(PjCustomField.pjCustomTaskCost2);
+        customFields.Add(PjCustomField.pjCustomTaskCost3);
+        customFields.Add(PjCustomField.pjCustomTaskCost4);
+        customFields.Add(PjCustomField.pjCustomTaskCost5);
+        customFields.Add(PjCustomField.pjCustomTaskCost6);
+        customFields.Add(PjCustomField.pjCustomTaskCost7);
+        customFields.Add(PjCustomField.pjCustomTaskCost8);
+        customFields.Add(PjCustomField.pjCustomTaskCost9);
+        customFields.Add(PjCustomField.pjCustomTaskCost10);
+        customFields.Add(PjCustomField.pjCustomTaskDate1);
+        customFields.Add(PjCustomField.pjCustomTaskDate2);
+        customFields.Add(PjCustomField.pjCustomTaskDate3);
+        customFields.Add(PjCustomField.pjCustomTaskDate4);
+        customFields.Add(PjCustomField.pjCustomTaskDate5);
+        customFields.Add(PjCustomField.pjCustomTaskDate6);
+        customFields.Add(PjCustomField.pjCustomTaskDate7);
+        customFields.Add(PjCustomField.pjCustomTaskDate8);
+        customFields.Add(PjCustomField.pjCustomTaskDate9);
+        customFields.Add(PjCustomField.pjCustomTaskDate10);
+        customFields.Add(PjCustomField.pjCustomTaskNumber1);
+        customFields.Add(PjCustomField.pjCustomTaskNumber2);
+        customFields.Add(PjCustomField.pjCustomTaskNumber3);
+        customFields.Add(PjCustomField.pjCustomTaskNumber4);
+        customFields.Add(PjCustomField.pjCustomTaskNumber5);
+        customFields.Add(PjCustomField.pjCustomTaskNumber6);
+        customFields.Add(PjCustomField.pjCustomTaskNumber7);
+        customFields.Add(PjCustomField.pjCustomTaskNumber8);
+        customFields.Add(PjCustomField.pjCustomTaskNumber9);
+        customFields.Add(PjCustomField.pjCustomTaskNumber10);
+        customFields.Add(PjCustomField.pjCustomTaskNumber11);
+        customFields.Add(PjCustomField.pjCustomTaskNumber12);
+        customFields.Add(PjCustomField.pjCustomTaskNumber13);
+        customFields.Add(PjCustomField.pjCustomTaskNumber14);
+        customFields.Add(PjCustomField.pjCustomTaskNumber15);
+        customFields.Add(PjCustomField.pjCustomTaskNumber16);
+        customFields.Add(PjCustomField.pjCustomTaskNumber17);
+        customFields.Add(PjCustomField.pjCustomTaskNumber18);
+        customFields.Add(PjCustomField.pjCustomTaskNumber19);
+        customFields.Add(PjCustomField.pjCustomTaskNumber20);
+        customFields.Add(PjCustomField.pjCustomTaskFlag1);
+        customFields.Add(PjCustomField.pjCustomTaskFlag2);
+        customFields.Add(PjCustomField.pjCustomTaskFlag3);
+        customFields.Add(PjCustomField.pjCustomTaskFlag4);
+        customFields.Add(PjCustomField.pjCustomTaskFlag5);
+        customFields.Add(PjCustomField.pjCustomTaskFlag6);
+        customFields.Add(PjCustomField.pjCustomTaskFlag7);
+        customFields.Add(PjCustomField.pjCustomTaskFlag8);
+        customFields.Add(PjCustomField.pjCustomTaskFlag9);
+        customFields.Add(PjCustomField.pjCustomTaskFlag10);
+        customFields.Add(PjCustomField.pjCustomTaskFlag11);
+        customFields.Add(PjCustomField.pjCustomTaskFlag12);
+        customFields.Add(PjCustomField.pjCustomTaskFlag13);
+        customFields.Add(PjCustomField.pjCustomTaskFlag14);
+        customFields.Add(PjCustomField.pjCustomTaskFlag15);
+        customFields.Add(PjCustomField.pjCustomTaskFlag16);
+        customFields.Add(PjCustomField.pjCustomTaskFlag17);
+        customFields.Add(PjCustomField.pjCustomTaskFlag18);
+        customFields.Add(PjCustomField.pjCustomTaskFlag19);
+        customFields.Add(PjCustomField.pjCustomTaskFlag20);
+        customFields.Add(PjCustomField.pjCustomTaskDuration1);
+        customFields.Add(PjCustomField.pjCustomTaskDuration2);
+        customFields.Add(PjCustomField.pjCustomTaskDuration3);
+        customFields.Add(PjCustomField.pjCustomTaskDuration4);
+        customFields.Add(PjCustomField.pjCustomTaskDuration5);
+        customFields.Add(PjCustomField.pjCustomTaskDuration6);
+        customFields.Add(PjCustomField.pjCustomTaskDuration7);
+        customFields.Add(PjCustomField.pjCustomTaskDuration8);
+        customFields.Add(PjCustomField.pjCustomTaskDuration9);
+        customFields.Add(PjCustomField.pjCustomTaskDuration10);
+        customFields.Add(PjCustomField.pjCustomTaskFinish1);
+        customFields.Add(PjCustomField.pjCustomTaskFinish2);
+        customFields.Add(PjCustomField.pjCustomTaskFinish3);
+        customFields.Add(PjCustomField.pjCustomTaskFinish4);
+        customFields.Add(PjCustomField.pjCustomTaskFinish5);
+        customFields.Add(PjCustomField.pjCustomTaskFinish6);
+        customFields.Add(PjCustomField.pjCustomTaskFinish7);
+        customFields.Add(PjCustomField.pjCustomTaskFinish8);
+        customFields.Add(PjCustomField.pjCustomTaskFinish9);
+        customFields.Add(PjCustomField.pjCustomTaskFinish10);
+        customFields.Add(PjCustomField.pjCustomTaskStart1);
+        customFields.Add(PjCustomField.pjCustomTaskStart2);
+        customFields.Add(PjCustomField.pjCustomTaskStart3);
+        customFields.Add(PjCustomField.pjCustomTaskStart4);
+        customFields.Add(PjCustomField.pjCustomTaskStart5);
+        customFields.Add(PjCustomField.pjCustomTaskStart6);
+        customFields.Add(PjCustomField.pjCustomTaskStart7);
+        customFields.Add(PjCustomField.pjCustomTaskStart8);
+        customFields.Add(PjCustomField.pjCustomTaskStart9);
+        customFields.Add(PjCustomField.pjCustomTaskStart10);
 
         // Create list of project fields to process
-        List<PjField> excludedProjectFields = new List<PjField>();
-        excludedProjectFields.Add(PjField.pjTaskName);
-        excludedProjectFields.Add(PjField.pjTaskUniqueID);
-        excludedProjectFields.Add(PjField.pjTaskID);
-        excludedProjectFields.Add(PjField.pjTaskActive);
-        excludedProjectFields.Add(PjField.pjTaskCreated);
-        excludedProjectFields.Add(PjField.pjTaskWBS);
-        excludedProjectFields.Add(PjField.pjTaskOutlineNumber);
-        excludedProjectFields.Add(PjField.pjTaskPriority);
-        excludedProjectFields.Add(PjField.pjTaskStart);
-        excludedProjectFields.Add(PjField.pjTaskFinish);
-        excludedProjectFields.Add(PjField.pjTaskDuration);
-        excludedProjectFields.Add(PjField.pjTaskManual);
-        excludedProjectFields.Add(PjField.pjTaskWork);
-        excludedProjectFields.Add(PjField.pjTaskEstimated);
-        excludedProjectFields.Add(PjField.pjTaskMilestone);
-        excludedProjectFields.Add(PjField.pjTaskSummary);
-        excludedProjectFields.Add(PjField.pjTaskCritical);
-        excludedProjectFields.Add(PjField.pjTaskNotes);
-        excludedProjectFields.Add(PjField.pjTaskPredecessors);
-        excludedProjectFields.Add(PjField.pjTaskCost);
-        excludedProjectFields.Add(PjField.pjTaskPercentComplete);
-        excludedProjectFields.Add(PjField.pjTaskOutlineLevel);
-        excludedProjectFields.Add(PjField.pjTaskResourceNames);
-        excludedProjectFields.Add(PjField.pjTaskActualCost);
-        excludedProjectFields.Add(PjField.pjTaskCost1);
-        excludedProjectFields.Add(PjField.pjTaskPercentWorkComplete);
+        List<PjField> projectFields = new List<PjField>();
+        projectFields.Add(PjField.pjTaskName);
+        projectFields.Add(PjField.pjTaskUniqueID);
+        projectFields.Add(PjField.pjTaskID);
+        projectFields.Add(PjField.pjTaskActive);
+        projectFields.Add(PjField.pjTaskCreated);
+        projectFields.Add(PjField.pjTaskWBS);
+        projectFields.Add(PjField.pjTaskOutlineNumber);
+        projectFields.Add(PjField.pjTaskPriority);
+        projectFields.Add(PjField.pjTaskStart);
+        projectFields.Add(PjField.pjTaskFinish);
+        projectFields.Add(PjField.pjTaskDuration);
+        projectFields.Add(PjField.pjTaskManual);
+        projectFields.Add(PjField.pjTaskWork);
+        projectFields.Add(PjField.pjTaskEstimated);
+        projectFields.Add(PjField.pjTaskMilestone);
+        projectFields.Add(PjField.pjTaskSummary);
+        projectFields.Add(PjField.pjTaskCritical);
+        projectFields.Add(PjField.pjTaskNotes);
+        projectFields.Add(PjField.pjTaskPredecessors);
+        projectFields.Add(PjField.pjTaskCost);
+        projectFields.Add(PjField.pjTaskPercentComplete);
+        projectFields.Add(PjField.pjTaskOutlineLevel);
+        projectFields.Add(PjField.pjTaskResourceNames);
+        projectFields.Add(PjField.pjTaskActualCost);
+        projectFields.Add(PjField.pjTaskCost1);
+        projectFields.Add(PjField.pjTaskPercentWorkComplete);
 
         long lFrequency = 0;
 
-        XElement projectDataTask = null;
+        XElement projectData = null;
 
-        // projectDataTask is assigned only when both the performance-frequency call and the
+        // projectData is assigned only when both the performance-frequency call and the
         // counter call return nonzero. Otherwise it stays null when ToString is reached below, and
         // the catch returns the exception message instead of XML.
         if (QueryPerformanceFrequency(ref lFrequency) != 0)
@@ -221,9 +221,9 @@ namespace WBSModeler
 
           if (QueryPerformanceCounter(ref lStart) != 0)
           {
-            // Passing an XElement to the XElement constructor copies it, so projectDataTask is
+            // Passing an XElement to the XElement constructor copies it, so projectData is
             // itself the "Project" element with its two attributes and three empty child sections.
-            projectDataTask = new XElement(
+            projectData = new XElement(
                                  new XElement("Project",
                                    new XAttribute("Name", name),
                                    new XAttribute("CurrencySymbol", currencySymbol),
@@ -233,7 +233,7 @@ namespace WBSModeler
                                ));
 
 
-            foreach (PjField pjField in excludedProjectFields)
+            foreach (PjField pjField in projectFields)
             {
 
               // A field whose display name comes back null gets neither an element nor a column,
@@ -245,7 +245,7 @@ namespace WBSModeler
                 // Removing the enum prefix yields the element and column name, for example
                 // pjTaskCost1 becomes "Cost1" and pjTaskPercentComplete becomes "PercentComplete".
                 string finalName = pjField.ToString().Replace(strCleared, "");
-                projectDataTask.Element("ProjectAttributes").Add(new XElement(finalName, fieldName));
+                projectData.Element("ProjectAttributes").Add(new XElement(finalName, fieldName));
                 // The column name equals the element name, so rows can be keyed by the same names
                 // that appear in the XML.
                 Global.dtRegular.Columns.Add(finalName, typeof(object));
@@ -253,7 +253,7 @@ namespace WBSModeler
             }
 
 
-            foreach (PjCustomField pjCustomField in excludedCustomFields)
+            foreach (PjCustomField pjCustomField in customFields)
             {
               string customName = proj.Application.CustomFieldGetName(pjCustomField);
               if (customName != null)
@@ -262,19 +262,19 @@ namespace WBSModeler
                 // Removing the prefix turns pjCustomTaskText1 into "Text1" and
                 // pjCustomTaskNumber20 into "Number20".
                 string finalName = pjCustomField.ToString().Replace(strCleared, "");
-                projectDataTask.Element("CustomAttributes").Add(new XElement(finalName, customName));
+                projectData.Element("CustomAttributes").Add(new XElement(finalName, customName));
               }
             }
 
             // This first Task element is the root entry and must be added before the real tasks so
             // that it stays first in document order.
             XElement currentTask = new XElement("Task");
-            projectDataTask.Element("Tasks").Add(currentTask);
+            projectData.Element("Tasks").Add(currentTask);
 
             // firstTask is always true here, so the root entry is written exactly once per call.
             if (firstTask)
             {
-              GenerateFirstTask(projectDataTask, name, currentTask);
+              GenerateFirstTask(projectData, name, currentTask);
               firstTask = false;
             }
 
@@ -286,11 +286,11 @@ namespace WBSModeler
               if (null != task)
               {
                 XElement nextTask = new XElement("Task");
-                projectDataTask.Element("Tasks").Add(nextTask);
+                projectData.Element("Tasks").Add(nextTask);
 
                 // Standard fields are written before custom fields within each task element.
-                GenerateProjectField(projectDataTask, task, nextTask);
-                GenerateCustomField(projectDataTask, task, nextTask);
+                GenerateProjectField(projectData, task, nextTask);
+                GenerateCustomField(projectData, task, nextTask);
               }
             }
 
@@ -311,7 +311,7 @@ namespace WBSModeler
         }
 
         // SaveOptions.None produces indented output.
-        xmldata = projectDataTask.ToString(SaveOptions.None);
+        xmldata = projectData.ToString(SaveOptions.None);
       }
       catch (System.Exception excep)
       {

@@ -75,7 +75,7 @@ namespace WBS_Security
 			try
 			{
                 // Only the exact string "1" counts as all users; a missing parameter gives false.
-                bool allusrs = string.Equals(allusers, "1");
+                bool forAllUsers = string.Equals(allusers, "1");
                 // A failure writing the registry value is passed on, so installation fails
                 // instead of succeeding without the manifest entry.
                 try
@@ -89,7 +89,7 @@ namespace WBS_Security
                 catch { throw; };
                 // The saved flag is what Rollback and Uninstall test for; without it they return
                 // early and leave the Manifest value in place.
-                stateSaver.Add("allUsers", allusrs);
+                stateSaver.Add("allUsers", forAllUsers);
 			}
 			catch(Exception exc)
 			{

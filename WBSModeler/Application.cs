@@ -170,7 +170,6 @@ namespace WBSModeler
             if (tempList.Count - 1 >= counter)
             {
                 Visio.Shape childShape = tempList[counter];
-                string childShapeName = childShape.Name;
                 counter = counter + 1;
                 GetDeleteShapeCollection(childShape, activePageShapesCollection, ref deleteShapeList, ref counter, ref  shapeLevel, ref tempList);
             }

@@ -47,7 +47,6 @@ namespace WBSModeler
         string name = string.IsNullOrEmpty(proj.Name) ? "WBS Project" : proj.Name;
         Global.projectName = name;
         string currencySymbol = proj.CurrencySymbol;
-        string projectFileName = string.Empty;
 
         // A new dtCustom is created on every call, so custom columns from an earlier project never
         // carry over.
@@ -217,8 +216,6 @@ namespace WBSModeler
           long lStart = 0;
           long lStop = 0;
 
-          bool firstTask = true;
-
           if (QueryPerformanceCounter(ref lStart) != 0)
           {
             // Passing an XElement to the XElement constructor copies it, so projectData is
@@ -241,10 +238,9 @@ namespace WBSModeler
               string fieldName = proj.Application.FieldConstantToFieldName(pjField);
               if (fieldName != null)
               {
-                string strCleared = "pjTask";
                 // Removing the enum prefix yields the element and column name, for example
                 // pjTaskCost1 becomes "Cost1" and pjTaskPercentComplete becomes "PercentComplete".
-                string finalName = pjField.ToString().Replace(strCleared, "");
+                string finalName = pjField.ToString().Replace("pjTask", "");
                 projectData.Element("ProjectAttributes").Add(new XElement(finalName, fieldName));
                 // The column name equals the element name, so rows can be keyed by the same names
                 // that appear in the XML.
@@ -258,10 +254,9 @@ namespace WBSModeler
               string customName = proj.Application.CustomFieldGetName(pjCustomField);
               if (customName != null)
               {
-                string strCleared = "pjCustomTask";
                 // Removing the prefix turns pjCustomTaskText1 into "Text1" and
                 // pjCustomTaskNumber20 into "Number20".
-                string finalName = pjCustomField.ToString().Replace(strCleared, "");
+                string finalName = pjCustomField.ToString().Replace("pjCustomTask", "");
                 projectData.Element("CustomAttributes").Add(new XElement(finalName, customName));
               }
             }
@@ -271,12 +266,7 @@ namespace WBSModeler
             XElement currentTask = new XElement("Task");
             projectData.Element("Tasks").Add(currentTask);
 
-            // firstTask is always true here, so the root entry is written exactly once per call.
-            if (firstTask)
-            {
-              GenerateFirstTask(projectData, name, currentTask);
-              firstTask = false;
-            }
+            GenerateFirstTask(projectData, name, currentTask);
 
 
             foreach (Task task in proj.Tasks)
@@ -306,7 +296,7 @@ namespace WBSModeler
             QueryPerformanceCounter(ref lStop);
 
             // calculate how long process took
-            double duration = (double)(((lStop - lStart) * (long)1000) / lFrequency);
+            double duration = (lStop - lStart) * 1000 / lFrequency;
           }
         }
 
@@ -315,9 +305,7 @@ namespace WBSModeler
       }
       catch (System.Exception excep)
       {
-        string sMessage = "";
-        sMessage = excep.Message;
-        return sMessage;
+        return excep.Message;
       }
 
       return xmldata;
@@ -333,8 +321,6 @@ namespace WBSModeler
       XElement projectProperties = new XElement("ProjectProperties");
       currentTask.Add(projectProperties);
 
-      var tempName = "Name";
-
       // Check to remove extension if needed
       if (name.Contains(".mpp"))
       {
@@ -343,7 +329,7 @@ namespace WBSModeler
         name = name.Substring(0, name.LastIndexOf(".mpp"));
       }
 
-      projectProperties.Add(new XElement(tempName, name));
+      projectProperties.Add(new XElement("Name", name));
 
       // These element names match the prefix-stripped field names under ProjectAttributes, so the
       // root entry has the same shape as a real task.

@@ -55,7 +55,7 @@ namespace WBSModeler
         {
             // Callers read the dialog's result as "Ok", "Cancel" or an empty string through
             // ToString.
-            return oResult.ToString();
+            return oResult;
         }
     }
 }

@@ -78,15 +78,11 @@ namespace WBS_Security
                 bool forAllUsers = string.Equals(allusers, "1");
                 // A failure writing the registry value is passed on, so installation fails
                 // instead of succeeding without the manifest entry.
-                try
-                {
-                    // Only an existing key is written; OpenSubKey returns null when the key is
-                    // absent, so nothing is created and the manifest value is skipped.
-                    using (manifestRegistryKey = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Visio\Addins\WBSModeler", true))
-                        if (manifestRegistryKey != null)
-                            manifestRegistryKey.SetValue("Manifest", targetdir + "WBSModeler.vsto|vstolocal", RegistryValueKind.String);
-                }
-                catch { throw; };
+                // Only an existing key is written; OpenSubKey returns null when the key is
+                // absent, so nothing is created and the manifest value is skipped.
+                using (manifestRegistryKey = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Visio\Addins\WBSModeler", true))
+                    if (manifestRegistryKey != null)
+                        manifestRegistryKey.SetValue("Manifest", targetdir + "WBSModeler.vsto|vstolocal", RegistryValueKind.String);
                 // The saved flag is what Rollback and Uninstall test for; without it they return
                 // early and leave the Manifest value in place.
                 stateSaver.Add("allUsers", forAllUsers);

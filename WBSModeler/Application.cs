@@ -253,7 +253,7 @@ namespace WBSModeler
                             hide.HideTasks(oshape, !isHidden);
                         }
                         oshape.BringToFront();
-                        oshape.Application.ActiveWindow.Select(oshape, 2);
+                        oshape.Application.ActiveWindow.Select(oshape, Convert.ToInt16(Visio.VisSelectArgs.visSelect));
                         break;
 
                 }

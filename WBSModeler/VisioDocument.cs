@@ -113,9 +113,9 @@ namespace WBSModeler
                         elementExplorerVisioWindow.FormToShow = elementExplorerWindow;
                         foreach (Visio.Window visioWindow in Global.WBSApplication.Windows)
                         {
-                            // Type 1 selects a drawing window that belongs to this document. If no
+                            // visDrawing selects a drawing window that belongs to this document. If no
                             // such window is open, the wrapper is returned without being shown.
-                            if (visioWindow.Type == 1 && visioWindow.Document == this.visioDocument)
+                            if (visioWindow.Type == (short)Visio.VisWinTypes.visDrawing && visioWindow.Document == this.visioDocument)
                             {
                                 elementExplorerVisioWindow.ShowWindow(visioWindow, "{B4393601-9309-4707-B159-D8DFA82D409F}", 1);
                                 elementExplorerVisioWindow.WindowCaption = "WBS Element Explorer";
